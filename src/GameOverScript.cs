@@ -1,0 +1,36 @@
+using System.Text;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class GameOverScript : MonoBehaviour
+{
+    public Text gameoverscore;
+    public Text gameovertime;
+    public Text gameoverTitle;
+
+    // Start is called before the first frame update
+    void Start()
+    {
+        gameoverscore.text = heroPlayer.currentscore.ToString();
+        gameovertime.text = convertToTime(heroPlayer.gameTimer);
+    }
+
+    /// <summary>
+    /// Splits d, in hundredths of a second, into three two-digit fields. For example, 12345 gives
+    /// "02:03:45".
+    /// </summary>
+    string convertToTime(int d){
+        int minutes = d / 6000;
+        int secs = d % 6000;
+        int milisecs = secs / 100;
+        int onehun = secs % 100;
+        StringBuilder s = new StringBuilder();
+        s.Append(minutes.ToString("D2"));
+        s.Append(":");
+        s.Append(milisecs.ToString("D2"));
+        s.Append(":");
+        s.Append(onehun.ToString("D2"));
+
+        return s.ToString();
+    }
+}
