@@ -28,6 +28,15 @@ namespace Host
         {
             List<string> words = Split(line);
             if (words.Count == 0) return;
+            try { Execute(words); }
+            catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException)
+            {
+                Console.WriteLine($"cannot run '{line}': {e.Message}");
+            }
+        }
+
+        static void Execute(List<string> words)
+        {
             string rest(int from) => string.Join(" ", words.Skip(from));
             switch (words[0])
             {
@@ -92,12 +101,17 @@ namespace Host
                 values[i] = Convert(word, ps[i].ParameterType);
             }
             try { m.Invoke(on, values); }
-            catch (TargetInvocationException e) { Engine.Errors.Add(e.InnerException.ToString()); Console.WriteLine("ERROR " + e.InnerException.Message); }
+            catch (TargetInvocationException e)
+            {
+                string error = $"{e.InnerException.GetType().Name}: {e.InnerException.Message} (in {on.GetType().Name}.{method})";
+                Engine.Errors.Add(error);
+                Console.WriteLine("ERROR " + error);
+            }
         }
 
         static IEnumerable<MethodInfo> Methods(Type type, string name, int argCount) =>
             type.GetMethods(BindingFlags.Instance | BindingFlags.Public)
-                .Where(m => m.Name == name && (m.GetParameters().Length == argCount || (argCount > m.GetParameters().Length && m.GetParameters().LastOrDefault()?.ParameterType == typeof(string))));
+                .Where(m => m.Name == name && !m.IsGenericMethodDefinition && (m.GetParameters().Length == argCount || (argCount > m.GetParameters().Length && m.GetParameters().LastOrDefault()?.ParameterType == typeof(string))));
 
         static object Convert(string word, Type type)
         {

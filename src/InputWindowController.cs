@@ -62,7 +62,7 @@ public class InputWindowController : MonoBehaviour
         if(containsSymbols(InputField.text))
         {
             WarningText = "Name contains illegal characters.";
-
+            Refresh();
             return;
         }
         // This runs after the character test, so a long name with bad characters gets the
@@ -70,7 +70,7 @@ public class InputWindowController : MonoBehaviour
         if (InputField.text.Length > 20)
         {
             WarningText = "Name too long.";
-
+            Refresh();
             return;
         }
 

@@ -101,7 +101,7 @@ namespace StandIn
 
         static void StepLoading()
         {
-            if (++loadingFrames <= 3) { loading.progress = 0.9f * loadingFrames / 3; return; }
+            if (++loadingFrames <= 3) { loading.progress = loadingFrames == 3 ? 0.9f : 0.3f * loadingFrames; return; }
             AsyncOperation op = loading;
             loading = null;
             LoadScene(loadingIndex);
@@ -110,6 +110,7 @@ namespace StandIn
 
         internal static AsyncOperation BeginLoad(int index)
         {
+            if (!builders.ContainsKey(index)) { LogError($"Scene with build index {index} couldn't be loaded: it is not in the build."); return new AsyncOperation(); }
             loading = new AsyncOperation();
             loadingIndex = index;
             loadingFrames = 0;
