@@ -12,6 +12,7 @@ namespace Host
         public static void RegisterScenes()
         {
             Engine.RegisterScene(0, MenuScene.Build);
+            Engine.RegisterScene(1, GameScene.Build);
             Engine.RegisterScene(2, StoryScene.Build);
         }
 

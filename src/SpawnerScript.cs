@@ -50,7 +50,7 @@ public class SpawnerScript : MonoBehaviour
         else
         {
             // Each unit raises the highest prefab index by one, starting at 2 on unit 0.
-            if (minutes <= enemies.Length - 2)
+            if (minutes <= enemies.Length - 3)
             {
                 maxEnemy = minutes + 2;
             }

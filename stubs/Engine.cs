@@ -29,7 +29,7 @@ namespace StandIn
 
         /// <summary>Errors logged so far: script exceptions and Debug.LogError.</summary>
         public static readonly List<string> Errors = new List<string>();
-        public static bool QuitRequested { get; internal set; }
+        public static bool QuitRequested { get; set; }
         public static int ActiveScene { get; private set; } = -1;
         public static int Frame { get; private set; }
 

@@ -17,6 +17,8 @@ namespace UnityEngine
     {
         public Vector2 velocity;
         public float mass = 1f;
+        /// <summary>Linear damping: the velocity loses this share a second.</summary>
+        public float drag;
         public RigidbodyConstraints2D constraints;
         internal Vector2 force;
         internal Vector2? moveTarget;
@@ -92,7 +94,7 @@ namespace UnityEngine
             foreach (Rigidbody2D body in Engine.SceneObjects().Where(Live).SelectMany(g => g.components.OfType<Rigidbody2D>()).ToList())
             {
                 Vector2 start = body.position;
-                body.velocity += body.force / body.mass * dt;
+                body.velocity = (body.velocity + body.force / body.mass * dt) * (1f / (1f + dt * body.drag));
                 body.force = Vector2.zero;
                 bool frozen = (body.constraints & RigidbodyConstraints2D.FreezePosition) == RigidbodyConstraints2D.FreezePosition;
                 if (frozen) body.velocity = Vector2.zero;
