@@ -275,7 +275,7 @@ namespace Host
             ring.Add<Spread1Script>(s => { s.enemyBullet = spread; s.sightDistance = 20; s.fireRate = 3; s.rotationSpeed = 30; s.spreadValue = 8; s.shootSound = Clip("ring"); });
             GameObject sprayer = Enemy("Sprayer", 20, Rgb(0, 160, 255));
             sprayer.Add<SpreadShooterScript>(s => { s.enemyBullet = spread; s.firepower = 1.5f; });
-            GameObject bomber = Enemy("Bomber", 30, Rgb(255, 255, 255));
+            GameObject bomber = Enemy("Bomber", 30, Rgb(190, 190, 190));
             bomber.Add<FollowerNewScript>(f => { f.isBomber = true; f.interval = 3; f.bomb = bomb; });
             return new[] { drone, shooter, fan, ring, sprayer, bomber };
         }

@@ -64,6 +64,12 @@ namespace StandIn
         public static void Scroll(float delta) => Input.scroll = delta;
         public static void SetRightStick(Vector2 value) => Input.rightStick = value;
         public static void SetLeftStick(Vector2 value) => Input.leftStick = value;
+        /// <summary>Hands off: no key held, sticks centred.</summary>
+        public static void ReleaseAll()
+        {
+            foreach (KeyCode key in Input.held.ToList()) Release(key);
+            Input.leftStick = Input.rightStick = Vector2.zero;
+        }
 
         // ---- the frame ---------------------------------------------------------------------------
         public static void RunFrame(float realDeltaTime)

@@ -25,6 +25,7 @@ namespace Tests
             LootLockerServer.Reset();
             Time.timeScale = 1;
             Engine.QuitRequested = false;
+            Engine.ReleaseAll();
             Engine.LoadScene(scene);
             Engine.Errors.Clear();
             Commands.Frames(1);

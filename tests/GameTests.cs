@@ -1,0 +1,169 @@
+using System.Linq;
+using Cinemachine;
+using StandIn;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using static Tests.Play;
+
+namespace Tests
+{
+    /// <summary>Scene 1, the endless game: jobs G1 to G17.</summary>
+    public class GameTests
+    {
+        static heroPlayer Hero => Get<heroPlayer>();
+        static GameObject Player => Find("Player");
+        static int Count(string tag) => GameObject.FindGameObjectsWithTag(tag).Length;
+
+        /// <summary>The game with its spawner stopped, past the first six seconds unless told otherwise.</summary>
+        static void Start(float seconds = 6.5f, System.Action saved = null)
+        {
+            Load(1, saved);
+            Get<SpawnerScript>().isActivated = false;
+            Device("Turret").GetComponent<TurretScript>().charge = 0;
+            Run($"wait {seconds}");
+        }
+
+        static GameObject Spawn(string enemy, float x, float y) =>
+            Object.Instantiate(Get<SpawnerScript>().enemies.First(e => e.name == enemy), new Vector3(x, y, 0), Quaternion.identity);
+
+        /// <summary>Points the mouse from the screen centre toward a world point.</summary>
+        static void AimAt(float x, float y)
+        {
+            Vector2 d = (new Vector2(x, y) - (Vector2)Player.transform.position).normalized * 400;
+            Run($"mouse {960 + d.x} {540 + d.y}");
+        }
+
+        static GameObject Device(string name) => Engine.SceneObjects().First(g => g.name == name + "(Clone)");
+
+        [Fact]
+        public void G1_ShipMovesFacesTheAimAndTheCameraLeads()
+        {
+            Start(1);
+            Run("mouse 1920 540", "hold W", "wait 1", "release W");
+            Assert.Equal(20f, Player.transform.position.y, 1.0);
+            Assert.Equal(270f, Player.transform.eulerAngles.z, 1.0);
+            Assert.Equal(0.35f, Find("CM vcam").GetComponent<CinemachineFramingTransposer>().m_ScreenX, 2);
+
+            heroPlayer.P_speedtimer = 10;
+            Run("hold D", "wait 1", "release D");
+            Assert.Equal(40f, Player.transform.position.x, 1.5);
+
+            Run("stick 0 -1", "wait 0.1");
+            Assert.True(Hero.gamepadControls);
+            Assert.Equal(180f, Player.transform.eulerAngles.z, 1.0);
+            Run("stick 0 0", "key Mouse0");
+            Assert.False(Hero.gamepadControls);
+        }
+
+        [Fact]
+        public void G2_FireHeatsTheGunsUntilOverheat()
+        {
+            Start(1);
+            Run("key Mouse0");
+            Assert.Equal(1, Count("bullet"));
+            Assert.InRange(heroPlayer.overheatValue, 5, 11);
+            Run("wait 0.5");
+            Assert.True(heroPlayer.overheatValue <= 0);
+            Run("key Mouse1");
+            Assert.Equal(1, Count("missile"));
+            Assert.InRange(heroPlayer.overheatValue, 50, 60);
+
+            Run("key Mouse1", "key Mouse1", "key Mouse1");
+            Assert.Equal("OVERHEAT", Hero.MMtxt.text);
+            Assert.Equal(8f, heroPlayer.playerHealth);
+            Run("wait 1", "hold Mouse0", "wait 1");
+            Assert.Equal(0, Count("bullet"));
+            Run("wait 5");
+            Assert.True(Count("bullet") > 0);
+        }
+
+        [Fact]
+        public void G3_ShotsDamageAndMissilesBlast()
+        {
+            Start();
+            GameObject target = Spawn("Bomber", 0, 8);
+            var enemy = target.GetComponent<BasicEnemyLogic>();
+            Run("mouse 960 1000", "key Mouse0");
+            bool flashed = false;
+            for (int i = 0; i < 30 && enemy.health == 30; i++) Run("wait 0.017");
+            flashed = target.GetComponent<SpriteRenderer>().color == Color.white;
+            Assert.Equal(29, enemy.health);
+            Assert.True(flashed);
+            Run("wait 0.2");
+            Assert.NotEqual(Color.white, target.GetComponent<SpriteRenderer>().color);
+
+            heroPlayer.P_highenergy = 5;
+            Run("key Mouse0", "wait 0.3");
+            Assert.Equal(19, enemy.health);
+
+            heroPlayer.P_highenergy = 0;
+            var near = Spawn("Bomber", 5, 8).GetComponent<BasicEnemyLogic>();
+            Run("key Mouse1", "wait 0.5");
+            Assert.InRange(enemy.health, 5, 7);
+            Assert.InRange(near.health, 23, 28);
+            Assert.NotEqual(Vector2.zero, near.GetComponent<Rigidbody2D>().velocity);
+
+            Run("mouse 677 823", "key Mouse1", "wait 1");
+            Assert.Equal(1, Count("missile"));
+            Run("wait 2.5");
+            Assert.Equal(0, Count("missile"));
+        }
+
+        [Fact]
+        public void G4_KillsScoreAndDrop()
+        {
+            Start();
+            GameObject drone = Spawn("Drone", 0, 8);
+            drone.GetComponent<BasicEnemyLogic>().ChanceSize = 2;
+            heroPlayer.scoreMultiplier = 1;
+            heroPlayer.P_highenergy = 5;
+            Run("mouse 960 1000", "key Mouse0", "wait 0.3");
+            Assert.False(drone);
+            Assert.Equal(10, heroPlayer.currentscore);
+            Assert.Equal("+10", Hero.MMtxt.text);
+            Assert.Equal(1, heroPlayer.enemieskilled);
+            Assert.Equal(2, Count("orb"));
+            Assert.Equal(1, Count("p_health"));
+            Assert.NotNull(Find("EnemyDeathExplosion(Clone)"));
+            Assert.NotNull(Find("EnemyDeathFlash(Clone)"));
+        }
+
+        [Fact]
+        public void G5_EnemiesAttack()
+        {
+            Start();
+            Hero.postprocessing.profile.TryGet(out UnityEngine.Rendering.Universal.Vignette vignette);
+            bool hurt = false;
+            int Shots(string enemy, float x, float y, float seconds)
+            {
+                GameObject e = Spawn(enemy, x, y);
+                int most = 0;
+                for (int i = 0; i < seconds * 10; i++)
+                {
+                    Run("wait 0.1");
+                    most = System.Math.Max(most, Count("enemybullet"));
+                    hurt |= vignette.intensity.value > 0;
+                }
+                Object.Destroy(e);
+                Run("wait 3");
+                return most;
+            }
+            Assert.Equal(1, Shots("Shooter", 0, 12, 4.5f));
+            Assert.Equal(9f, heroPlayer.playerHealth);
+            Assert.True(hurt);
+            Assert.Equal(0, Shots("Shooter", 0, 25, 3.1f));
+            Assert.Equal(3, Shots("FanShooter", 12, 0, 3.6f));
+            Assert.Equal(8, Shots("RingSpreader", 15, 0, 3.1f));
+            Assert.Equal(1, Shots("Sprayer", -15, 0, 2.6f));
+            Assert.Equal(0, Shots("Sprayer", -25, 0, 2.6f));
+            Assert.Equal(8, Shots("Bomber", -25, 0, 5.5f));
+
+            heroPlayer.playerHealth = 5;
+            Spawn("Drone", 0, 1.5f);
+            Run("wait 0.1");
+            Assert.True(heroPlayer.gameIsOver);
+            Assert.True(Find("GameOverScreen").activeSelf);
+        }
+    }
+}
