@@ -15,11 +15,12 @@ namespace Tests
         static GameObject Player => Find("Player");
         static int Count(string tag) => GameObject.FindGameObjectsWithTag(tag).Length;
 
-        /// <summary>The game with its spawner stopped, past the first six seconds unless told otherwise.</summary>
-        static void Start(float seconds = 6.5f, System.Action saved = null)
+        /// <summary>The game, past the first six seconds unless told otherwise, with the turret uncharged
+        /// and the spawner stopped unless told otherwise.</summary>
+        static void Start(float seconds = 6.5f, System.Action saved = null, bool spawning = false, int maxEnemies = 15)
         {
-            Load(1, saved);
-            Get<SpawnerScript>().isActivated = false;
+            Load(1, saved, () => Hero.maxEnemiesInGame = maxEnemies);
+            Get<SpawnerScript>().isActivated = spawning;
             Device("Turret").GetComponent<TurretScript>().charge = 0;
             Run($"wait {seconds}");
         }
@@ -164,6 +165,120 @@ namespace Tests
             Run("wait 0.1");
             Assert.True(heroPlayer.gameIsOver);
             Assert.True(Find("GameOverScreen").activeSelf);
+        }
+
+        [Fact]
+        public void G6_SpawnerAddsEnemiesAfterSixSecondsUpToTheCap()
+        {
+            Start(0, spawning: true, maxEnemies: 3);
+            Run("wait 5.5");
+            Assert.Equal(0, Count("enemy"));
+            Run("wait 1.5");
+            Assert.Equal(1, Count("enemy"));
+            Assert.True(GameObject.FindGameObjectsWithTag("enemy").All(e => (Vector2)e.transform.position == Host.GameScene.SpawnerPosition));
+            Run("wait 6");
+            Assert.Equal(3, Count("enemy"));
+            Run("wait 3");
+            Assert.Equal(3, Count("enemy"));
+            string[] early = { "Drone(Clone)", "Shooter(Clone)", "FanShooter(Clone)" };
+            Assert.All(GameObject.FindGameObjectsWithTag("enemy"), e => Assert.Contains(e.name, early));
+        }
+
+        [Fact]
+        public void G6_LaterUnitsWidenTheRangeWithinTheList()
+        {
+            Start(7, spawning: true, maxEnemies: 1000);
+            Get<SpawnerScript>().interval = 0.05f;
+            for (int unit = 1; unit <= 8; unit++) { heroPlayer.gameTimer = 3000 * unit; Run("wait 1"); }
+            Assert.Empty(Engine.Errors);
+            Assert.Contains(GameObject.FindGameObjectsWithTag("enemy"), e => e.name == "Bomber(Clone)");
+        }
+
+        [Fact]
+        public void G6_ExtremeModeSpawnsEveryFourSecondsFromTypeFour()
+        {
+            Start(7.1f, () => PlayerPrefs.SetInt("C_XMODE", 1), spawning: true);
+            Assert.Equal(1, Count("enemy"));
+            Run("wait 2.5");
+            Assert.Equal(1, Count("enemy"));
+            Run("wait 8");
+            Assert.Equal(3, Count("enemy"));
+            Assert.All(GameObject.FindGameObjectsWithTag("enemy"), e => Assert.Contains(e.name, new[] { "Sprayer(Clone)", "Bomber(Clone)" }));
+        }
+
+        [Fact]
+        public void G7_OrbsHomeInAndExpire()
+        {
+            Start();
+            GameObject orb = Get<SpawnerScript>().enemies[0].GetComponent<BasicEnemyLogic>().orb;
+            Object.Instantiate(orb, new Vector3(3, 0, 0), Quaternion.identity);
+            GameObject far = Object.Instantiate(orb, new Vector3(-12, 30, 0), Quaternion.identity);
+            Run("wait 1.5");
+            Assert.Equal(2f, heroPlayer.orbs);
+            Assert.Equal(1, Count("orb"));
+            Run("wait 8");
+            Assert.True(far);
+            Run("wait 1");
+            Assert.False(far);
+        }
+
+        [Fact]
+        public void G7_PowerUpsApplyAndExpire()
+        {
+            Start();
+            var enemy = Get<SpawnerScript>().enemies[0].GetComponent<BasicEnemyLogic>();
+            GameObject Take(GameObject powerUp)
+            {
+                GameObject p = Object.Instantiate(powerUp, Player.transform.position + new Vector3(0, 2.5f, 0), Quaternion.identity);
+                Run("wait 0.5");
+                return p;
+            }
+            heroPlayer.playerHealth = 5;
+            Assert.False(Take(enemy.healthPowerup));
+            Assert.Equal(8f, heroPlayer.playerHealth);
+            Assert.Equal("HEALTH+", Hero.MMtxt.text);
+
+            Take(enemy.speedPowerup);
+            Assert.Equal("SPEED+", Hero.MMtxt.text);
+            Run("wait 9");
+            Assert.True(heroPlayer.P_speedtimer > 0);
+            Run("wait 1");
+            Assert.Equal(0f, heroPlayer.P_speedtimer);
+
+            Take(enemy.multiplyPowerup);
+            Assert.Equal("SCORE BOOST", Hero.MMtxt.text);
+            Assert.InRange(heroPlayer.scoreMultiplier, 2, 3);
+            Run("wait 7");
+            Assert.Equal(1, heroPlayer.scoreMultiplier);
+
+            heroPlayer.overheatTimer = 300;
+            Take(enemy.overheatPowerup);
+            Assert.Equal("DAMAGE BOOST", Hero.MMtxt.text);
+            Assert.True(heroPlayer.higherPower);
+            Assert.True(heroPlayer.overheatTimer <= 0);
+
+            Take(enemy.shieldPowerup);
+            Assert.Equal("SHIELD", Hero.MMtxt.text);
+            Assert.True(heroPlayer.shieldInScene);
+            Assert.Equal(1, Count("shield"));
+            var drop = Object.Instantiate(enemy.gameObject, new Vector3(30, 30, 0), Quaternion.identity).GetComponent<BasicEnemyLogic>();
+            drop.ChanceSize = 5;
+            Run("wait 0.05");
+            for (int i = 0; i < 50; i++) { Random.InitState(i); if (Random.Range(1, 5) == 4) { Random.InitState(i); break; } }
+            drop.death();
+            Run("wait 0.1");
+            Assert.Equal(0, Count("p_shield"));
+            Run("wait 10");
+            Assert.False(heroPlayer.shieldInScene);
+            Assert.Equal(0, Count("shield"));
+
+            GameObject lying = Object.Instantiate(enemy.healthPowerup, new Vector3(-10, 30, 0), Quaternion.identity);
+            Run("wait 4.5");
+            Assert.False(lying.GetComponent<PowerUpScript>().isBlinking);
+            Run("wait 1");
+            Assert.True(lying.GetComponent<PowerUpScript>().isBlinking);
+            Run("wait 1.6");
+            Assert.False(lying);
         }
     }
 }

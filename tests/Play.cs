@@ -17,8 +17,9 @@ namespace Tests
             Program.RegisterScenes();
         }
 
-        /// <summary>A fresh scene on a new machine: no saved data but what <paramref name="saved"/> writes, no server state, no errors.</summary>
-        public static void Load(int scene, Action saved = null)
+        /// <summary>A fresh scene on a new machine: no saved data but what <paramref name="saved"/> writes, no server state, no errors;
+        /// <paramref name="wire"/> changes the scene as a designer would, before its first frame.</summary>
+        public static void Load(int scene, Action saved = null, Action wire = null)
         {
             PlayerPrefs.DeleteAll();
             saved?.Invoke();
@@ -28,6 +29,7 @@ namespace Tests
             Engine.ReleaseAll();
             Engine.LoadScene(scene);
             Engine.Errors.Clear();
+            wire?.Invoke();
             Commands.Frames(1);
         }
 
