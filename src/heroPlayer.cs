@@ -2104,7 +2104,7 @@ public class heroPlayer : MonoBehaviour
             GameObject randomTeleporter = teleporterListColor[randomIndex];
 
             // The teleporter the player stood on carries this tag. It is drained and disabled
-            // before the player moves, and disabled again afterwards.
+            // before the player moves, and the destination is disabled afterwards.
             GameObject ogTeleporter = GameObject.FindGameObjectWithTag("nottheteleporter"); //only one gameobject with this tag exists
 
             ogTeleporter.GetComponent<teleporterScript>().disableTeleporter();
@@ -2121,7 +2121,7 @@ public class heroPlayer : MonoBehaviour
 
             cameraAudio.PlayOneShot(teleportSound);
 
-            activated.GetComponent<teleporterScript>().disableTeleporter();
+            randomTeleporter.GetComponent<teleporterScript>().disableTeleporter();
 
 
         }

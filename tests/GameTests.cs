@@ -280,5 +280,73 @@ namespace Tests
             Run("wait 1.6");
             Assert.False(lying);
         }
+
+        [Fact]
+        public void G8_DevicesWorkForThePlayer()
+        {
+            Start();
+            var rootDevices = Engine.SceneObjects().Where(g => g.layer == Host.GameScene.Devices && g.transform.parent == null).ToList();
+            Assert.All(Host.GameScene.DeviceSpawners, p => Assert.Single(rootDevices, d => (Vector2)d.transform.position == p));
+
+            var beacon = Device("Beacon").GetComponent<beaconScript>();
+            beacon.energyCount = 99;
+            GameObject far = Spawn("Drone", -10, 30);
+            AimAt(20, -15);
+            Run("key Mouse0", "wait 1");
+            Assert.True(beacon.energyCount >= 100);
+            Run("wait 10");
+            Assert.False(far);
+            Assert.True(beacon.disabled);
+            Assert.Equal("USED DETONATOR", beacon.label.text);
+
+            GameObject shot = Object.Instantiate(Get<SpawnerScript>().enemies[3].GetComponent<Spread1Script>().enemyBullet, new Vector3(20, -10, 0), Quaternion.Euler(0, 0, 180));
+            Run("wait 0.5");
+            Assert.False(shot);
+
+            var turret = Device("Turret").GetComponent<TurretScript>();
+            turret.charge = 10;
+            var target = Spawn("Bomber", 20, -20).GetComponent<BasicEnemyLogic>();
+            Run("wait 2");
+            Assert.True(turret.charge < 10);
+            Assert.True(target.health < 30);
+
+            int killed = heroPlayer.enemieskilled;
+            Spawn("Drone", -35, 20);
+            Run("wait 0.1");
+            Assert.Equal(killed + 1, heroPlayer.enemieskilled);
+
+            var dispenser = Device("HealthDispenser").GetComponent<healthDispenserScript>();
+            dispenser.healMeter = 60;
+            heroPlayer.playerHealth = 5;
+            Run("hold S", "wait 1.75", "release S", "wait 2");
+            Assert.InRange(heroPlayer.playerHealth, 6f, 7f);
+            Assert.True(dispenser.healMeter < 60);
+        }
+
+        [Fact]
+        public void G8_ChargedTeleportersSendThePlayerAndBecomeUsed()
+        {
+            Start();
+            var pads = Engine.SceneObjects().Where(g => g.name == "Teleporter(Clone)").Select(g => g.GetComponent<teleporterScript>()).ToList();
+            int before = pads[0].charge;
+            AimAt(-20, 5);
+            Run("key Mouse0", "wait 0.8");
+            Assert.Equal(before + 1, pads[0].charge);
+            foreach (var pad in pads) pad.charge = pad.chargeMaxValue;
+            Run("hold A", "wait 1", "release A", "hold W", "wait 0.25", "release W", "wait 0.1");
+            Assert.True(pads[0].press.enabled);
+            Run("key Space", "wait 0.2");
+            Assert.Equal(new Vector2(-20, -15), (Vector2)Player.transform.position);
+            Assert.All(pads, p => Assert.Equal("USED TELEPORTER", p.label.text));
+            Assert.Equal("TELEPORTED", Hero.MMtxt.text);
+        }
+
+        [Fact]
+        public void G8_TheSawKillsThePlayer()
+        {
+            Start();
+            Run("hold A", "wait 1.75", "release A", "hold W", "wait 1");
+            Assert.True(heroPlayer.gameIsOver);
+        }
     }
 }
