@@ -78,10 +78,11 @@ namespace Host
         static GameObject Named(string name) =>
             Engine.SceneObjects().Where(g => g.name == name).OrderByDescending(g => g.activeInHierarchy).FirstOrDefault();
 
-        /// <summary>What a button, hover or click event wired in the scene does.</summary>
+        /// <summary>What a button, hover or click event wired in the scene does: the method of the
+        /// component of that type, or else of the object of that name, the active ones first.</summary>
         public static void Call(string target, string method, List<string> args)
         {
-            object on = Engine.SceneObjects().Where(g => g.activeInHierarchy)
+            object on = Engine.SceneObjects().OrderByDescending(g => g.activeInHierarchy)
                 .SelectMany(g => g.GetComponents<Component>()).FirstOrDefault(c => c.GetType().Name == target);
             if (on == null)
             {

@@ -59,17 +59,6 @@ namespace Host
             player.Add<AudioSource>(a => a.clip = Clip("endless theme", 180));
             player.Add<UnityEngine.InputSystem.PlayerInput>();
             GameObject firePoint = Obj("FirePoint", player.transform, 0, 1.2f);
-            player.Add<GridModifier>(g =>
-            {
-                g.menuGround = new Material("menu ground"); g.ground = ground; g.stars = stars; g.walls = walls;
-                g.colorCollection = new[]
-                {
-                    new ColorPair { col1 = Pink, col2 = Cyan },
-                    new ColorPair { col1 = Purple, col2 = Orange },
-                    new ColorPair { col1 = Rgb(0, 120, 255), col2 = Rgb(0, 255, 120) },
-                };
-                g.hellcolors = new ColorPair { col1 = Rgb(255, 0, 0), col2 = Rgb(40, 0, 0) };
-            });
 
             GameObject vcam = Obj("CM vcam");
             CinemachineVirtualCamera cvc = vcam.Add<CinemachineVirtualCamera>(c => c.Follow = player.transform);
@@ -145,6 +134,18 @@ namespace Host
                 h.MM_object = miniMonitor;
                 h.orbinitial = Color.white; h.orbwrong = Color.red;
                 h.GameOverStatements = new[] { "You flew like a brick.", "The grid will not remember you.", "Gravity was not the problem." };
+            });
+            // After heroPlayer, whose Start sets extremeMode before setGround reads it.
+            player.Add<GridModifier>(g =>
+            {
+                g.menuGround = new Material("menu ground"); g.ground = ground; g.stars = stars; g.walls = walls;
+                g.colorCollection = new[]
+                {
+                    new ColorPair { col1 = Pink, col2 = Cyan },
+                    new ColorPair { col1 = Purple, col2 = Orange },
+                    new ColorPair { col1 = Rgb(0, 120, 255), col2 = Rgb(0, 255, 120) },
+                };
+                g.hellcolors = new ColorPair { col1 = Rgb(255, 0, 0), col2 = Rgb(40, 0, 0) };
             });
             CanvasScript canvas = BuildHud(hud, mo, runtimeUI, briefUI, cheats);
             BuildPause(pauseUI, hero, canvas, hud.GetComponent<RuntimeUIScript>());

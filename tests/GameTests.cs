@@ -348,5 +348,254 @@ namespace Tests
             Run("hold A", "wait 1.75", "release A", "hold W", "wait 1");
             Assert.True(heroPlayer.gameIsOver);
         }
+
+        [Fact]
+        public void G9_UpgradeShopSpendsOrbsUpToMax()
+        {
+            Start();
+            Run("hold D", "wait 1.75", "release D", "hold W", "wait 1", "release W", "wait 0.1");
+            Assert.True(Find("UpgradeStationPress(Clone)") == null && heroPlayer.onUpgrade);
+            Run("key Space");
+            Assert.True(Find("UpgradeScreen").activeSelf);
+            Assert.False(Find("MainUI").activeSelf);
+            string[] Prices() => new[] { "HeatPrice", "HealthPrice", "WeaponPrice", "SlowModePrice" }.Select(Text).ToArray();
+            Assert.Equal(new[] { "50", "50", "100", "75" }, Prices());
+            Assert.Equal("200 10 1 0.3", string.Join(" ", new[] { "HeatLevel", "HealthLevel", "WeaponLevel", "SlowModeLevel" }.Select(Text)));
+
+            Run("call heroPlayer upgradeWeaponLevel", "wait 0.1");
+            Assert.True(Find("OrbCount").GetComponent<Text>().color.g < 0.5f);
+            heroPlayer.orbs = 1000;
+            Run("call heroPlayer upgradeHeatLimit", "call heroPlayer upgradeMaxHealth", "call heroPlayer upgradeSlowMode");
+            Assert.Equal(825f, heroPlayer.orbs);
+            Assert.Equal(250f, heroPlayer.overheatLimit);
+            Assert.Equal(15f, heroPlayer.maxHealth);
+            Assert.Equal(new[] { "100", "75", "100", "100" }, Prices());
+            Run("call heroPlayer upgradeWeaponLevel", "call heroPlayer upgradeWeaponLevel", "call heroPlayer upgradeWeaponLevel", "call heroPlayer upgradeWeaponLevel");
+            Assert.Equal(4, heroPlayer.weaponLevel);
+            Assert.Equal(225f, heroPlayer.orbs);
+            Assert.Equal("MAX", Text("WeaponPrice"));
+            heroPlayer.orbs = 1000;
+            for (int i = 0; i < 4; i++) Run("call heroPlayer upgradeSlowMode");
+            Assert.Equal("MAX", Text("SlowModePrice"));
+            float left = heroPlayer.orbs;
+            Run("call heroPlayer upgradeSlowMode");
+            Assert.Equal(left, heroPlayer.orbs);
+
+            Run("key Space");
+            Assert.False(Find("UpgradeScreen").activeSelf);
+            Assert.True(Find("MainUI").activeSelf);
+        }
+
+        [Fact]
+        public void G10_ModShopChangesTheShots()
+        {
+            Start();
+            Run("hold D", "wait 1", "release D", "hold W", "wait 0.25", "release W", "wait 0.1", "key Space");
+            Assert.True(Find("ModScreen").activeSelf);
+            Assert.Equal("100 75 75 50", string.Join(" ", new[] { "SpreadPrice", "FireRatePrice", "BlastRadiusPrice", "MissileSpeedPrice" }.Select(Text)));
+            heroPlayer.orbs = 5000;
+            for (int i = 0; i < 5; i++)
+                Run("call heroPlayer upgradeSpreadValue", "call heroPlayer upgradeFireRateLevel", "call heroPlayer upgradeMissileRadius", "call heroPlayer upgradeMissileSpeed");
+            Assert.Equal(5000 - (100 + 175 + 250 + 325) - 2 * (75 + 150 + 225 + 300) - (50 + 125 + 200 + 275), heroPlayer.orbs);
+            Assert.Equal("MAX MAX MAX MAX", string.Join(" ", new[] { "SpreadPrice", "FireRatePrice", "BlastRadiusPrice", "MissileSpeedPrice" }.Select(Text)));
+            var bar = Find("SpreadBar").GetComponent<segmentedBar>();
+            Assert.Equal(bar.images[3], bar.GetComponent<Image>().sprite);
+            Assert.Equal(4, heroPlayer.bulletspeed);
+
+            Run("key Space", "mouse 960 1000", "key Mouse0");
+            Assert.Equal(5, Count("bullet"));
+            Run("wait 1", "key Mouse1");
+            Assert.Equal(75 + 4 * 120, GameObject.FindGameObjectWithTag("missile").GetComponent<Rigidbody2D>().velocity.magnitude * 4, 1.0);
+        }
+
+        [Fact]
+        public void G11_BulletTimeAfterSixSeconds()
+        {
+            Start(1);
+            Run("key Space");
+            Assert.False(Hero.slowMode);
+            Run("wait 5.5", "key Space", "wait 0.1");
+            Assert.True(Hero.slowMode);
+            Assert.Equal(0.3f, Time.timeScale, 3);
+            Run("wait 1");
+            Assert.InRange(heroPlayer.overheatValue, 10, 40);
+            Run("key Space");
+            Assert.False(Hero.slowMode);
+            Assert.Equal(1f, Time.timeScale);
+
+            Run("key Space", "wait 0.1");
+            heroPlayer.overheatValue = 199;
+            Run("wait 0.2");
+            Assert.False(Hero.slowMode);
+            Assert.Equal("OVERHEAT", Hero.MMtxt.text);
+        }
+
+        [Fact]
+        public void G12_PauseRestartAndQuit()
+        {
+            Start(1);
+            Run("key Escape");
+            Assert.False(heroPlayer.gamePaused);
+            Run("wait 5.5", "key Escape");
+            Assert.True(heroPlayer.gamePaused);
+            Assert.Equal(0f, Time.timeScale);
+            Assert.True(Find("PauseScreen").activeSelf);
+            int timer = heroPlayer.gameTimer;
+            Run("wait 1");
+            Assert.Equal(timer, heroPlayer.gameTimer);
+            Run("key Escape");
+            Assert.False(heroPlayer.gamePaused);
+            Run("key Escape", "key Space");
+            Assert.False(heroPlayer.gamePaused);
+            Assert.False(Find("PauseScreen").activeSelf);
+
+            GameObject before = Player;
+            Run("key R", "wait 0.2");
+            Assert.NotSame(before, Player);
+            Assert.InRange(heroPlayer.gameTimer, 1, 30);
+            Run("wait 7", "mouse 960 1000", "key Mouse0");
+            Assert.Equal(1, Count("bullet"));
+
+            Run("key Escape", "call heroPlayer QuitToMenu", "wait 0.2");
+            Assert.Equal(0, Engine.ActiveScene);
+            Run("call MenuManager enterEndless", "wait 1");
+            Assert.Equal("Leaderboards sucessfully loaded!", Text("CornerText"));
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
+        public void G13_SettingsAreSavedForTheNextGame()
+        {
+            Start();
+            Run("key Escape", "call PauseToggle toggle");
+            Assert.True(Find("Settings").activeSelf);
+            Assert.Equal("50", Text("MusicVolumeValue"));
+            Run("set MusicVolume 0.8", "set SFXVolume 0.25", "set CameraPan 0.6", "set FullScreen false", "set ShowDeviceHelp false", "set HideHUD true");
+            Assert.Equal("80", Text("MusicVolumeValue"));
+            Assert.Equal(0.8f, Player.GetComponent<AudioSource>().volume);
+            Assert.True(Hero.musicMixerGroup.audioMixer.GetFloat("fxvol", out float fx) && fx == -60);
+            Assert.Equal(0.6f, Hero.forwardPanFactor);
+            Assert.False(Screen.fullScreen);
+            Assert.False(heroPlayer.showDeviceHelp);
+            Assert.True(Find("Score").GetComponent<CanvasRenderer>().cull);
+
+            Run("call heroPlayer Restart", "wait 0.2");
+            Assert.Equal(0.8f, Player.GetComponent<AudioSource>().volume);
+            Assert.Equal(0.6f, Hero.forwardPanFactor);
+            Assert.True(Find("Score").GetComponent<CanvasRenderer>().cull);
+            Assert.Equal("", Device("Beacon").GetComponent<beaconScript>().helptext.text);
+            Run("wait 6", "key Escape", "call PauseToggle toggle");
+            Assert.Equal("25", Text("SFXVolumeValue"));
+            Assert.False(Find("ShowDeviceHelp").GetComponent<Toggle>().isOn);
+            Assert.True(Find("HideHUD").GetComponent<Toggle>().isOn);
+            heroPlayer.showDeviceHelp = true;
+            Screen.fullScreen = true;
+        }
+
+        [Fact]
+        public void G14_HudTracksRecordsBarsAndBuffs()
+        {
+            Start(1, () => { PlayerPrefs.SetInt("hiscorePLANE", 100); PlayerPrefs.SetInt("besttimePLANE", 1000); PlayerPrefs.SetInt("C_OCTOSHOT", 1); });
+            Assert.Equal("SCORE 100 MORE TO BEAT HI-SCORE", Text("ScoreToBeat"));
+            Assert.StartsWith("SURVIVE 00:09:", Text("TimeToBeat"));
+            Assert.EndsWith(" LONGER TO BEAT BEST TIME", Text("TimeToBeat"));
+            Assert.True(Find("BriefUI").activeSelf);
+            Assert.False(Find("RuntimeUI").activeSelf);
+            Assert.Equal("Cheats Used:\nOcto-Shot", Text("CheatIndicator"));
+            Run("wait 5");
+            Assert.False(Find("BriefUI").activeSelf);
+            Assert.True(Find("RuntimeUI").activeSelf);
+
+            heroPlayer.currentscore = 150;
+            heroPlayer.orbs = 7;
+            heroPlayer.playerHealth = 5;
+            heroPlayer.P_speedtimer = 10;
+            Run("wait 4.5");
+            Assert.Equal("150", Text("Score"));
+            Assert.Equal("NEW HIGH SCORE!", Text("ScoreToBeat"));
+            Assert.Equal("NEW BEST TIME!", Text("TimeToBeat"));
+            Assert.Equal("7", Text("OrbCounter"));
+            Assert.Equal(0.5f, Find("HealthBar").GetComponent<Image>().fillAmount);
+            Assert.True(Find("SpeedIcon").GetComponent<Image>().enabled);
+            Assert.StartsWith("00:10:", Text("Time"));
+        }
+
+        [Fact]
+        public void G15_GameOverSavesRecordsWithoutCheats()
+        {
+            Start(saved: () => { PlayerPrefs.SetInt("hiscorePLANE", 5); PlayerPrefs.SetInt("totalgamesplayed", 2); });
+            heroPlayer.currentscore = 40;
+            Run("mouse 960 1000", "key Mouse0");
+            heroPlayer.playerHealth = 0;
+            Run("wait 0.1");
+            Assert.True(Find("GameOverScreen").activeSelf);
+            Assert.Equal("40", Text("GameOverScore"));
+            Assert.Equal(Text("GameOverTime"), Text("PauseTime"));
+            Assert.Equal(40, PlayerPrefs.GetInt("hiscorePLANE"));
+            Assert.Equal(heroPlayer.gameTimer, PlayerPrefs.GetInt("besttimePLANE"));
+            Assert.Equal(3, PlayerPrefs.GetInt("totalgamesplayed"));
+            Assert.Equal(1, PlayerPrefs.GetInt("totalbulletsfired"));
+
+            Start(saved: () => { PlayerPrefs.SetInt("C_FUNNYDEATHS", 1); PlayerPrefs.SetInt("C_INFORBS", 1); });
+            heroPlayer.currentscore = 40;
+            heroPlayer.playerHealth = 0;
+            Run("wait 0.1");
+            Assert.False(PlayerPrefs.HasKey("hiscorePLANE"));
+            Assert.False(PlayerPrefs.HasKey("totalgamesplayed"));
+            Assert.Contains(Text("GameOverStatement"), Hero.GameOverStatements);
+        }
+
+        [Fact]
+        public void G16_MinimapMarksDevicesAndFollowsTheShip()
+        {
+            Start(1);
+            Transform mapBG = Find("MapBG").transform;
+            Assert.Equal(10, mapBG.childCount);
+            Assert.Same(Find("PlayerMark").transform, mapBG.GetChild(9));
+            Vector3 mark = Find("PlayerMark").transform.position;
+            Run("hold Tab", "hold W", "wait 0.5");
+            Assert.False(Find("Minimap").activeSelf);
+            Assert.True(Find("PlayerMark").transform.position.y > mark.y);
+            Run("release W", "wait 5");
+            Assert.True(Find("Minimap").activeSelf);
+            Run("release Tab");
+            Assert.False(Find("Minimap").activeSelf);
+        }
+
+        [Fact]
+        public void G17_LevelColoursLightsAndLens()
+        {
+            Start(1);
+            var grid = Player.GetComponent<GridModifier>();
+            Assert.Contains(grid.colorCollection, p => p.col1 == grid.ground.GetColor("_Color1") && p.col2 == grid.ground.GetColor("_Color2"));
+            Assert.Equal(grid.ground.GetColor("_Color1"), grid.walls.GetColor("_Color1"));
+            Assert.Equal(grid.ground.GetColor("_Color2"), grid.stars.GetColor("_Color2"));
+            Assert.Equal(grid.selectedColPair.col2, Device("Saw").GetComponent<SawScript>().sprite.color);
+            Assert.Equal(60f, Find("CM vcam").GetComponent<CinemachineVirtualCamera>().m_Lens.FieldOfView);
+
+            var muzzle = Find("MuzzleFlash").GetComponent<Light>();
+            Assert.Equal((Color)new Color32(0, 255, 253, 255), muzzle.color);
+            Run("mouse 960 1000", "key Mouse0");
+            Assert.True(muzzle.intensity > 2);
+            heroPlayer.weaponLevel = 2;
+            Spawn("Bomber", 0, 8);
+            Run("key Mouse0", "wait 0.3");
+            Assert.Equal(muzzle.GetComponent<MuzzleFlash>().col2, muzzle.color);
+            var flash = Engine.SceneObjects().First(g => g.name == "BulletExplosion(Clone)").GetComponent<ParticleSystem>().colorOverLifetime;
+            Assert.True(flash.enabled);
+            Assert.Equal((Color)new Color32(255, 209, 73, 255), flash.color.gradient.colorKeys[0].color);
+
+            Start(1, () => PlayerPrefs.SetInt("C_XMODE", 1));
+            grid = Player.GetComponent<GridModifier>();
+            Assert.Equal(grid.hellcolors.col1, grid.ground.GetColor("_Color1"));
+        }
+
+        [Fact]
+        public void TwoMinutesOfFireLogNoException()
+        {
+            Start(0, spawning: true);
+            Run("mouse 960 1000", "hold Mouse0", "wait 120");
+            Assert.Empty(Engine.Errors);
+        }
     }
 }
