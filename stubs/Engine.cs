@@ -443,7 +443,7 @@ namespace StandIn
             map[source.transform] = copy.transform;
             Transform from = source.transform, to = copy.transform;
             to.localPosition = from.localPosition; to.localRotation = from.localRotation; to.localScale = from.localScale;
-            if (rect) { var a = (RectTransform)from; var b = (RectTransform)to; b.anchoredPosition = a.anchoredPosition; b.pivot = a.pivot; b.sizeDelta = a.sizeDelta; }
+            if (rect) { var a = (RectTransform)from; var b = (RectTransform)to; b.anchoredPosition = a.anchoredPosition; b.pivot = a.pivot; }
             foreach (Component c in source.components)
             {
                 if (c is Transform) continue;

@@ -22,12 +22,9 @@ namespace UnityEngine
 
         internal static void EndFrame() { down.Clear(); up.Clear(); scroll = 0; }
 
-        public static bool GetKey(KeyCode key) => held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
         public static bool GetKeyUp(KeyCode key) => up.Contains(key);
-        public static bool GetMouseButton(int button) => held.Contains(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonDown(int button) => down.Contains(KeyCode.Mouse0 + button);
-        public static bool GetMouseButtonUp(int button) => up.Contains(KeyCode.Mouse0 + button);
         public static Vector3 mousePosition => mouse;
         public static Vector2 mouseScrollDelta => new Vector2(0, scroll);
     }
@@ -35,7 +32,7 @@ namespace UnityEngine
 
 namespace UnityEngine.InputSystem
 {
-    public enum InputActionType { Value, Button, PassThrough }
+    public enum InputActionType { Value, Button }
 
     /// <summary>An action read from its bindings: "&lt;Keyboard&gt;/w", "&lt;Mouse&gt;/leftButton",
     /// "&lt;Gamepad&gt;/leftStick", or a 2DVector composite of four keys.</summary>

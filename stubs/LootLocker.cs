@@ -15,20 +15,18 @@ namespace LootLocker.Requests
         public string errorData;
     }
 
-    public class LootLockerGuestSessionResponse : LootLockerResponse { public int player_id; }
-    public class PlayerNameResponse : LootLockerResponse { public string name; }
-    public class LootLockerSubmitScoreResponse : LootLockerResponse { public string member_id; public int rank; public int score; }
+    public class LootLockerGuestSessionResponse : LootLockerResponse { }
+    public class PlayerNameResponse : LootLockerResponse { }
+    public class LootLockerSubmitScoreResponse : LootLockerResponse { }
     public class LootLockerGetScoreListResponse : LootLockerResponse { public LootLockerLeaderboardMember[] items; }
 
     public class LootLockerPlayer
     {
-        public int id;
         public string name;
     }
 
     public class LootLockerLeaderboardMember
     {
-        public string member_id;
         public int rank;
         public int score;
         public LootLockerPlayer player;
@@ -55,7 +53,7 @@ namespace LootLocker.Requests
         public static void StartGuestSession(Action<LootLockerGuestSessionResponse> onComplete)
         {
             if (LootLockerServer.sessionPlayer == 0) LootLockerServer.sessionPlayer = ++LootLockerServer.lastPlayer;
-            Answer(new LootLockerGuestSessionResponse { success = true, player_id = LootLockerServer.sessionPlayer }, onComplete);
+            Answer(new LootLockerGuestSessionResponse { success = true }, onComplete);
         }
 
         public static void SetPlayerName(string name, Action<PlayerNameResponse> onComplete)
@@ -63,7 +61,7 @@ namespace LootLocker.Requests
             int player = LootLockerServer.sessionPlayer;
             if (player == 0) { Answer(LootLockerServer.Refused<PlayerNameResponse>("no session"), onComplete); return; }
             LootLockerServer.names[player] = name;
-            Answer(new PlayerNameResponse { success = true, name = name }, onComplete);
+            Answer(new PlayerNameResponse { success = true }, onComplete);
         }
 
         public static void SubmitScore(string memberId, int score, int leaderboardId, Action<LootLockerSubmitScoreResponse> onComplete)
@@ -74,8 +72,7 @@ namespace LootLocker.Requests
             if (!LootLockerServer.boards.TryGetValue(leaderboardId, out var board))
                 LootLockerServer.boards[leaderboardId] = board = new Dictionary<string, (int, int)>();
             if (!board.TryGetValue(memberId, out var old) || score > old.score) board[memberId] = (score, player);
-            int rank = Ranked(board).FindIndex(m => m.member_id == memberId) + 1;
-            Answer(new LootLockerSubmitScoreResponse { success = true, member_id = memberId, score = board[memberId].score, rank = rank }, onComplete);
+            Answer(new LootLockerSubmitScoreResponse { success = true }, onComplete);
         }
 
         public static void GetScoreList(int leaderboardId, int count, int after, Action<LootLockerGetScoreListResponse> onComplete)
@@ -90,10 +87,9 @@ namespace LootLocker.Requests
         static List<LootLockerLeaderboardMember> Ranked(Dictionary<string, (int score, int player)> board) =>
             board.OrderByDescending(e => e.Value.score).Select((e, i) => new LootLockerLeaderboardMember
             {
-                member_id = e.Key,
                 rank = i + 1,
                 score = e.Value.score,
-                player = new LootLockerPlayer { id = e.Value.player, name = LootLockerServer.names.TryGetValue(e.Value.player, out string n) ? n : "" },
+                player = new LootLockerPlayer { name = LootLockerServer.names.TryGetValue(e.Value.player, out string n) ? n : "" },
             }).ToList();
     }
 }

@@ -152,7 +152,6 @@ namespace UnityEngine
             get => isEnabled;
             set { if (isEnabled == value) return; isEnabled = value; if (this is MonoBehaviour m) Engine.RefreshBehaviour(m); }
         }
-        public bool isActiveAndEnabled => isEnabled && owner.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
@@ -161,7 +160,6 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-        public void StopAllCoroutines() => Engine.StopCoroutines(this);
         public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time, 0);
         public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.AddInvoke(this, methodName, time, repeatRate);
         public void CancelInvoke() => Engine.CancelInvoke(this, null);
@@ -169,7 +167,7 @@ namespace UnityEngine
         public static void print(object message) => Debug.Log(message);
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         Transform parentTransform;
         internal readonly List<Transform> children = new List<Transform>();
@@ -208,7 +206,6 @@ namespace UnityEngine
         }
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 up => rotation * Vector3.up;
-        public Vector3 right => rotation * Vector3.right;
 
         public void Rotate(Vector3 eulers) => localRotation = localRotation * Quaternion.Euler(eulers);
         public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
@@ -216,15 +213,12 @@ namespace UnityEngine
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
         public void SetAsLastSibling() { if (parent == null) return; parent.children.Remove(this); parent.children.Add(this); }
-        public int GetSiblingIndex() => parent == null ? 0 : parent.children.IndexOf(this);
-        public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
     }
 
     public class RectTransform : Transform
     {
         public Vector2 anchoredPosition;
         public Vector2 pivot = new Vector2(0.5f, 0.5f);
-        public Vector2 sizeDelta = new Vector2(100, 100);
     }
 
     public class Coroutine : YieldInstruction

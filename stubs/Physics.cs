@@ -59,10 +59,7 @@ namespace UnityEngine
     public class Collision2D
     {
         public Collider2D collider { get; internal set; }
-        public Collider2D otherCollider { get; internal set; }
         public GameObject gameObject => collider.gameObject;
-        public Transform transform => collider.transform;
-        public Rigidbody2D rigidbody => collider.attachedRigidbody;
     }
 
     public static class Physics2D
@@ -75,8 +72,6 @@ namespace UnityEngine
             ignored[layer1, layer2] = ignore;
             ignored[layer2, layer1] = ignore;
         }
-
-        public static bool GetIgnoreLayerCollision(int layer1, int layer2) => ignored[layer1, layer2];
 
         static bool Live(GameObject g) => g.activeInHierarchy && !g.pendingDestroy;
 
@@ -132,8 +127,8 @@ namespace UnityEngine
                 if (a.isTrigger || b.isTrigger) { Send(a, "OnTriggerEnter2D", b); Send(b, "OnTriggerEnter2D", a); }
                 else
                 {
-                    Send(a, "OnCollisionEnter2D", new Collision2D { collider = b, otherCollider = a });
-                    Send(b, "OnCollisionEnter2D", new Collision2D { collider = a, otherCollider = b });
+                    Send(a, "OnCollisionEnter2D", new Collision2D { collider = b });
+                    Send(b, "OnCollisionEnter2D", new Collision2D { collider = a });
                 }
             }
             foreach (var (a, b) in exited) { Send(a, "OnTriggerExit2D", b); Send(b, "OnTriggerExit2D", a); }

@@ -20,7 +20,6 @@ namespace UnityEngine
         /// <summary>Scaled time; inside FixedUpdate the physics step's, as in Unity.</summary>
         public static float deltaTime => inFixedStep ? fixedDeltaTime : frameDelta;
         public static float time => (float)(inFixedStep ? fixedNow : now);
-        public static int frameCount => Engine.Frame;
     }
 
     public static class Screen

@@ -5,24 +5,13 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Events
 {
-    public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
-
-    [Serializable]
-    public class UnityEvent
-    {
-        List<UnityAction> listeners = new List<UnityAction>();
-        public void AddListener(UnityAction call) => listeners.Add(call);
-        public void RemoveAllListeners() => listeners.Clear();
-        public void Invoke() { foreach (UnityAction a in listeners.ToArray()) a(); }
-    }
 
     [Serializable]
     public class UnityEvent<T0>
     {
         List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) => listeners.Add(call);
-        public void RemoveAllListeners() => listeners.Clear();
         public void Invoke(T0 arg) { foreach (UnityAction<T0> a in listeners.ToArray()) a(arg); }
     }
 }
@@ -54,10 +43,7 @@ namespace UnityEngine.UI
         public virtual void Select() { }
     }
 
-    public class Button : Selectable
-    {
-        public UnityEvent onClick = new UnityEvent();
-    }
+    public class Button : Selectable { }
 
     public class Slider : Selectable
     {
