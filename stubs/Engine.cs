@@ -46,6 +46,7 @@ namespace StandIn
         /// <summary>Unloads the scene's objects and builds the scene of the index, as Unity loads a scene.</summary>
         public static void LoadScene(int buildIndex)
         {
+            if (!builders.ContainsKey(buildIndex)) { LogError($"Scene with build index {buildIndex} couldn't be loaded: it is not in the build."); return; }
             FlushDestroy();
             foreach (GameObject g in objects.ToList()) if (!g.destroyed && g.transform.parent == null) DestroyNow(g);
             objects.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); toDestroy.Clear();
@@ -116,7 +117,7 @@ namespace StandIn
 
         internal static AsyncOperation BeginLoad(int index)
         {
-            if (!builders.ContainsKey(index)) { LogError($"Scene with build index {index} couldn't be loaded: it is not in the build."); return new AsyncOperation(); }
+            if (!builders.ContainsKey(index)) { LoadScene(index); return new AsyncOperation(); }
             loading = new AsyncOperation();
             loadingIndex = index;
             loadingFrames = 0;
