@@ -64,7 +64,6 @@ namespace StandIn
         /// <summary>One frame of the scroll wheel.</summary>
         public static void Scroll(float delta) => Input.scroll = delta;
         public static void SetRightStick(Vector2 value) => Input.rightStick = value;
-        public static void SetLeftStick(Vector2 value) => Input.leftStick = value;
         /// <summary>Hands off: no key held, sticks centred.</summary>
         public static void ReleaseAll()
         {
