@@ -1248,6 +1248,9 @@ public class heroPlayer : MonoBehaviour
         
         beaconsCharged = 0;
         onUpgrade = false;
+        onMod = false;
+        isOnTeleporter = false;
+        shieldInScene = false;
         weaponLevel = 1;
         maxHealth = 10;
         overheatLimit = 200;

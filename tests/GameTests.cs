@@ -450,11 +450,15 @@ namespace Tests
             Assert.False(Find("PauseScreen").activeSelf);
 
             GameObject before = Player;
-            Run("key R", "wait 0.2");
+            Run("hold D", "wait 1", "release D", "hold W", "wait 0.25", "release W", "wait 0.1", "key R", "wait 0.2");
             Assert.NotSame(before, Player);
             Assert.InRange(heroPlayer.gameTimer, 1, 30);
             Run("wait 7", "mouse 960 1000", "key Mouse0");
             Assert.Equal(1, Count("bullet"));
+            Run("hold D", "wait 1.75", "release D", "hold W", "wait 1", "release W", "wait 0.1", "key Space");
+            Assert.True(Find("UpgradeScreen").activeSelf);
+            Assert.False(Find("ModScreen").activeSelf);
+            Run("key Space");
 
             Run("key Escape", "call heroPlayer QuitToMenu", "wait 0.2");
             Assert.Equal(0, Engine.ActiveScene);
