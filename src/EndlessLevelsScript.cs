@@ -24,7 +24,7 @@ public class EndlessLevelsScript : MonoBehaviour
                 case "plane":
                     break;
                 case "t-shape":
-                    i.interactable = PlayerPrefs.GetInt("hiscorePLANE - NORMAL", 0) >= e2Threshold;
+                    i.interactable = PlayerPrefs.GetInt("hiscorePLANE", 0) >= e2Threshold;
                     break;
                 case "bagel":
                     i.interactable = PlayerPrefs.GetInt("hiscoreT-SHAPE - NORMAL", 0) >= e3Threshold;

@@ -119,7 +119,7 @@ namespace Tests
         [Fact]
         public void M5_LevelsUnlockOnThePreviousNormalHiScore()
         {
-            Load(0, () => PlayerPrefs.SetInt("hiscorePLANE - NORMAL", 1000));
+            Load(0, () => PlayerPrefs.SetInt("hiscorePLANE", 1000));
             Run("call MenuManager enterEndless");
             bool Open(string level) => Find(level).GetComponent<Button>().interactable;
             Assert.True(Open("plane") && Open("t-shape"));
