@@ -1,5 +1,6 @@
 using System.Linq;
 using Host;
+using LootLocker.Requests;
 using StandIn;
 using TMPro;
 using UnityEngine;
@@ -184,6 +185,14 @@ namespace Tests
             Assert.Equal("900\n\n900", Text("LeaderboardScores"));
             Run("call LeaderboardsScreenScript ToggleScore", "wait 0.1");
             Assert.Equal("02:03:45\n\n02:03:45", Text("LeaderboardScores"));
+
+            // The next start of the program, after a better game: the server's state comes back from its file.
+            LootLockerServer.Load();
+            PlayerPrefs.SetInt("hiscorePLANE", 950);
+            Engine.LoadScene(0);
+            Run("call MenuManager enterEndless", "wait 0.1", "call Leaderboards SetActive true", "wait 0.2");
+            Assert.Equal("1. ACE_PILOT\n\n1. [ME]", Text("LeaderboardNames"));
+            Assert.Equal("950\n\n950", Text("LeaderboardScores"));
         }
 
         [Fact]

@@ -14,6 +14,7 @@ namespace Tests
         static Play()
         {
             Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", Path.Combine(Path.GetTempPath(), "arena-tests.prefs"));
+            Environment.SetEnvironmentVariable("LOOTLOCKER_FILE", Path.Combine(Path.GetTempPath(), "arena-tests.server"));
             Program.RegisterScenes();
         }
 
