@@ -110,8 +110,7 @@ namespace LootLocker.Requests
             if (player == 0) { Answer(LootLockerServer.Refused<LootLockerSubmitScoreResponse>("no session"), onComplete); return; }
             if (string.IsNullOrEmpty(memberId)) { Answer(LootLockerServer.Refused<LootLockerSubmitScoreResponse>("no member id"), onComplete); return; }
             var board = LootLockerServer.Board(leaderboardId);
-            if (!board.TryGetValue(memberId, out var old) || score > old.score) board[memberId] = (score, player);
-            LootLockerServer.Save();
+            if (!board.TryGetValue(memberId, out var old) || score > old.score) { board[memberId] = (score, player); LootLockerServer.Save(); }
             Answer(new LootLockerSubmitScoreResponse { success = true }, onComplete);
         }
 
