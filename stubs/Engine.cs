@@ -78,7 +78,6 @@ namespace StandIn
             foreach (Action a in answers) Guard("network answer", a);
 
             float dt = Math.Min(realDeltaTime, 1f / 3f);
-            Time.unscaledDeltaTime = dt;
             Time.frameDelta = dt * Time.timeScale;
             Time.now += Time.frameDelta;
 

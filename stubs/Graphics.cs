@@ -100,7 +100,6 @@ namespace UnityEngine
         public bool loop;
         public float pitch = 1f;
         public float volume = 1f;
-        public Audio.AudioMixerGroup outputAudioMixerGroup;
         public bool isPlaying { get; private set; }
         /// <summary>Runs with the frames' real time while playing; stops at the clip's length.</summary>
         public float time;

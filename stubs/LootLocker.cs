@@ -15,7 +15,6 @@ namespace LootLocker.Requests
     public class LootLockerResponse
     {
         public bool success;
-        public string errorData;
     }
 
     public class LootLockerGuestSessionResponse : LootLockerResponse { }
@@ -72,7 +71,7 @@ namespace LootLocker.Requests
         internal static Dictionary<string, (int score, int player)> Board(int id) =>
             boards.TryGetValue(id, out var board) ? board : boards[id] = new Dictionary<string, (int, int)>();
 
-        internal static T Refused<T>(string why) where T : LootLockerResponse, new() => new T { success = false, errorData = why };
+        internal static T Refused<T>() where T : LootLockerResponse, new() => new T { success = false };
     }
 
     public static class LootLockerSDKManager
@@ -98,7 +97,7 @@ namespace LootLocker.Requests
         public static void SetPlayerName(string name, Action<PlayerNameResponse> onComplete)
         {
             int player = LootLockerServer.sessionPlayer;
-            if (player == 0) { Answer(LootLockerServer.Refused<PlayerNameResponse>("no session"), onComplete); return; }
+            if (player == 0) { Answer(LootLockerServer.Refused<PlayerNameResponse>(), onComplete); return; }
             LootLockerServer.names[player] = name;
             LootLockerServer.Save();
             Answer(new PlayerNameResponse { success = true }, onComplete);
@@ -107,8 +106,7 @@ namespace LootLocker.Requests
         public static void SubmitScore(string memberId, int score, int leaderboardId, Action<LootLockerSubmitScoreResponse> onComplete)
         {
             int player = LootLockerServer.sessionPlayer;
-            if (player == 0) { Answer(LootLockerServer.Refused<LootLockerSubmitScoreResponse>("no session"), onComplete); return; }
-            if (string.IsNullOrEmpty(memberId)) { Answer(LootLockerServer.Refused<LootLockerSubmitScoreResponse>("no member id"), onComplete); return; }
+            if (player == 0 || string.IsNullOrEmpty(memberId)) { Answer(LootLockerServer.Refused<LootLockerSubmitScoreResponse>(), onComplete); return; }
             var board = LootLockerServer.Board(leaderboardId);
             if (!board.TryGetValue(memberId, out var old) || score > old.score) { board[memberId] = (score, player); LootLockerServer.Save(); }
             Answer(new LootLockerSubmitScoreResponse { success = true }, onComplete);
@@ -116,8 +114,7 @@ namespace LootLocker.Requests
 
         public static void GetScoreList(int leaderboardId, int count, int after, Action<LootLockerGetScoreListResponse> onComplete)
         {
-            if (LootLockerServer.sessionPlayer == 0) { Answer(LootLockerServer.Refused<LootLockerGetScoreListResponse>("no session"), onComplete); return; }
-            if (count < 1) { Answer(LootLockerServer.Refused<LootLockerGetScoreListResponse>("count must be at least 1"), onComplete); return; }
+            if (LootLockerServer.sessionPlayer == 0 || count < 1) { Answer(LootLockerServer.Refused<LootLockerGetScoreListResponse>(), onComplete); return; }
             LootLockerServer.boards.TryGetValue(leaderboardId, out var board);
             var items = Ranked(board ?? new Dictionary<string, (int, int)>()).Skip(after).Take(count).ToArray();
             Answer(new LootLockerGetScoreListResponse { success = true, items = items }, onComplete);

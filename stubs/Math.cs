@@ -195,7 +195,6 @@ namespace UnityEngine
     public class Gradient
     {
         public GradientColorKey[] colorKeys = new GradientColorKey[0];
-        public GradientAlphaKey[] alphaKeys = new GradientAlphaKey[0];
-        public void SetKeys(GradientColorKey[] colors, GradientAlphaKey[] alphas) { colorKeys = colors; alphaKeys = alphas; }
+        public void SetKeys(GradientColorKey[] colors, GradientAlphaKey[] alphas) => colorKeys = colors;
     }
 }

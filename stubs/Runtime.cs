@@ -16,7 +16,6 @@ namespace UnityEngine
         internal static bool inFixedStep;
         public static float timeScale = 1f;
         public static float fixedDeltaTime = 0.02f;
-        public static float unscaledDeltaTime { get; internal set; }
         /// <summary>Scaled time; inside FixedUpdate the physics step's, as in Unity.</summary>
         public static float deltaTime => inFixedStep ? fixedDeltaTime : frameDelta;
         public static float time => (float)(inFixedStep ? fixedNow : now);
