@@ -101,7 +101,7 @@ namespace UnityEngine
         public float pitch = 1f;
         public float volume = 1f;
         public bool isPlaying { get; private set; }
-        /// <summary>Runs with the frames' real time while playing; stops at the clip's length.</summary>
+        /// <summary>Runs with the frames' real time while playing; at the clip's end it stops and reads 0 again.</summary>
         public float time;
 
         public void Play()
@@ -123,7 +123,7 @@ namespace UnityEngine
                 s.time += realDelta;
                 if (s.time < s.clip.length) continue;
                 if (s.loop) s.time %= Math.Max(s.clip.length, 1e-3f);
-                else { s.time = s.clip.length; s.isPlaying = false; playing.Remove(s); }
+                else { s.time = 0; s.isPlaying = false; playing.Remove(s); }
             }
         }
     }
