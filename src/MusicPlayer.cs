@@ -56,10 +56,10 @@ public class MusicPlayer : MonoBehaviour {
 
     private void Update()
     {
-        // availableMusic is indexed even in defaultSong mode, so it must hold at least nowPlaying
-        // + 1 entries, or this line throws.
-        progressImg.fillAmount = AS.time / availableMusic[nowPlaying].audio.length;
-        if (AS.time >= availableMusic[nowPlaying].audio.length)
+        // Reads the clip that plays, so defaultSong mode never indexes availableMusic. A finished
+        // source stops and reads time 0 again, so the end is also seen as not playing.
+        progressImg.fillAmount = AS.time / AS.clip.length;
+        if (AS.time >= AS.clip.length || !AS.isPlaying)
         {
             if (doNotPlayMusic)
             {

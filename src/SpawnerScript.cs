@@ -27,10 +27,10 @@ public class SpawnerScript : MonoBehaviour
     private void Start()
     {
         initialInterval = interval;
-        Spawn();
         player = GameObject.FindGameObjectWithTag("player");
         extremeMode = player.GetComponent<heroPlayer>().extremeMode;
         maxEnemiesInGame = player.GetComponent<heroPlayer>().maxEnemiesInGame;
+        Spawn();
     }
 
     // Update is called once per frame

@@ -1021,14 +1021,14 @@ public class heroPlayer : MonoBehaviour
     }
 
     /// <summary>
-    /// Stores weaponLevel only for the duration of this call. The off branch writes back the value
-    /// read on that same call, not the level from before the boost.
+    /// The on branch keeps the level from before the boost, and the off branch writes it back.
     /// </summary>
+    int backupWEPLEVEL;
     public void energyUp(bool on)
     {
-        int backupWEPLEVEL = weaponLevel;
         if (on)
         {
+            backupWEPLEVEL = weaponLevel;
             weaponLevel = 10;
             changePLayerColor();
         }
@@ -1247,6 +1247,7 @@ public class heroPlayer : MonoBehaviour
         
         
         beaconsCharged = 0;
+        gracePeriod = true;
         onUpgrade = false;
         onMod = false;
         isOnTeleporter = false;
@@ -1287,6 +1288,7 @@ public class heroPlayer : MonoBehaviour
             {
                 //Look for direction where mouse is pointing, using Atan2, where there is 3 values, one from to, and in the middle, 
                 //an angle which is the direction of the mouse which is always relative to the center of the screen.
+                screenCenter = new Vector2(Screen.width / 2f, Screen.height / 2f);
                 Vector2 lookDirection = Mouse.current.position.ReadValue() - screenCenter; 
 
                 //-90 converts the 0, 90, 180, and so on value into 0, 360, 180 and so on.
@@ -1466,7 +1468,7 @@ public class heroPlayer : MonoBehaviour
     {
 
         //death sound
-        AudioSource.PlayClipAtPoint(deathSound, playercam.transform.position, PlayerPrefs.GetFloat("sfxvolume")*0.6f);
+        AudioSource.PlayClipAtPoint(deathSound, playercam.transform.position, PlayerPrefs.GetFloat("sfxvolume", 1f)*0.6f);
 
 
 
@@ -1590,7 +1592,7 @@ public class heroPlayer : MonoBehaviour
     public void damage()
     {
 
-        cameraAudio.PlayOneShot(deathSound);
+        cameraAudio.PlayOneShot(damageSound);
 
         // Always plays the sound, but skips the visual flash after death or while the shop is
         // open.
@@ -1869,9 +1871,9 @@ public class heroPlayer : MonoBehaviour
 
     public void upgradeHeatLimit()
     {
-        if(orbs >= (int)(overheatLimit - 200 + 50))
+        if(orbs >= overheatLimit - 200 + 50)
         {
-            orbs -= (int)(overheatLimit - 200 + 50);
+            orbs -= overheatLimit - 200 + 50;
             overheatLimit += 50;
             // Clears the heat bar after raising the limit.
             overheatValue = 0;

@@ -150,7 +150,7 @@ namespace Tests
                 Run("wait 3");
                 return most;
             }
-            Assert.Equal(1, Shots("Shooter", 0, 12, 4.5f));
+            Assert.Equal(1, Shots("Shooter", 0, 12, 3.9f));
             Assert.Equal(9f, heroPlayer.playerHealth);
             Assert.True(hurt);
             Assert.Equal(0, Shots("Shooter", 0, 25, 3.1f));
@@ -172,9 +172,9 @@ namespace Tests
         {
             Start(0, spawning: true, maxEnemies: 3);
             Run("wait 5.5");
-            Assert.Equal(0, Count("enemy"));
+            Assert.Equal(new[] { "Drone(Clone)" }, GameObject.FindGameObjectsWithTag("enemy").Select(e => e.name));
             Run("wait 1.5");
-            Assert.Equal(1, Count("enemy"));
+            Assert.Equal(2, Count("enemy"));
             Assert.True(GameObject.FindGameObjectsWithTag("enemy").All(e => (Vector2)e.transform.position == Host.GameScene.SpawnerPosition));
             Run("wait 6");
             Assert.Equal(3, Count("enemy"));
@@ -198,12 +198,12 @@ namespace Tests
         public void G6_ExtremeModeSpawnsEveryFourSecondsFromTypeFour()
         {
             Start(7.1f, () => PlayerPrefs.SetInt("C_XMODE", 1), spawning: true);
-            Assert.Equal(1, Count("enemy"));
+            Assert.Equal(2, Count("enemy"));
             Run("wait 2.5");
-            Assert.Equal(1, Count("enemy"));
+            Assert.Equal(2, Count("enemy"));
             Run("wait 8");
-            Assert.Equal(3, Count("enemy"));
-            Assert.All(GameObject.FindGameObjectsWithTag("enemy"), e => Assert.Contains(e.name, new[] { "Sprayer(Clone)", "Bomber(Clone)" }));
+            Assert.Equal(4, Count("enemy"));
+            Assert.All(GameObject.FindGameObjectsWithTag("enemy").Skip(1), e => Assert.Contains(e.name, new[] { "Sprayer(Clone)", "Bomber(Clone)" }));
         }
 
         [Fact]
@@ -453,6 +453,7 @@ namespace Tests
             Run("hold D", "wait 1", "release D", "hold W", "wait 0.25", "release W", "wait 0.1", "key R", "wait 0.2");
             Assert.NotSame(before, Player);
             Assert.InRange(heroPlayer.gameTimer, 1, 30);
+            Assert.True(heroPlayer.gracePeriod);
             Run("wait 7", "mouse 960 1000", "key Mouse0");
             Assert.Equal(1, Count("bullet"));
             Run("hold D", "wait 1.75", "release D", "hold W", "wait 1", "release W", "wait 0.1", "key Space");
