@@ -76,9 +76,8 @@ public class LeaderboardsScreenScript : MonoBehaviour
         InputWindowController windowIWC = nameInputWindow.GetComponent<InputWindowController>();
         windowIWC.closeButton.interactable = true;
         windowIWC.customText = true;
-        // Only a null name gets the "No Name Assigned" text. An empty name falls through to the
-        // "Change Name" wording.
-        if (playerName == null)
+        // A null or empty name gets the "No Name Assigned" text, as in OnEnable.
+        if (playerName == null || playerName == "")
         {
             windowIWC.customText = true;
             windowIWC.TitleText = "No Name Assigned";

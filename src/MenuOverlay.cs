@@ -9,7 +9,7 @@ public class MenuOverlay : MonoBehaviour
     public Image text;
     RectTransform textrect;
     public TMP_Text mousetext;
-    public static string mouseText;
+    public static string mouseText = "";
     public Color tooltipColor;
     public TMP_Text cornertext;
     public Image cornerColor;

@@ -24,6 +24,7 @@ public class MissileScript : MonoBehaviour
     public float damageValue;
 
     public GameObject missileExplosion;
+    bool exploded;
 
     
     
@@ -89,6 +90,10 @@ public class MissileScript : MonoBehaviour
 
     void explode()
     {
+        // A missile explodes once, though it may touch two objects in one step, or touch one in
+        // the frame its lifetime runs out.
+        if (exploded) return;
+        exploded = true;
         AudioSource.PlayClipAtPoint(explosionSound, transform.position, PlayerPrefs.GetFloat("sfxvolume", 1f));
         GameObject missileExplosionTemp = Instantiate(missileExplosion, transform.position, transform.rotation);
         // The blast radius is 7 plus 1.5 per blast level. For example, level 2 gives a radius of

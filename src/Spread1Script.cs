@@ -53,14 +53,13 @@ public class Spread1Script : MonoBehaviour
     private void Shoot()
     {
         lightFlash.Flash();
-        // With no default given, an unset sfxvolume reads as 0 and the shot is silent.
-        AudioSource.PlayClipAtPoint(shootSound, transform.position, PlayerPrefs.GetFloat("sfxvolume"));
+        AudioSource.PlayClipAtPoint(shootSound, transform.position, PlayerPrefs.GetFloat("sfxvolume", 0.5f));
 
         for (int i = 1; i <= spreadValue; i++)
         {
-            // Integer division: 360 / 7 gives 51, so 7 bullets cover 357 degrees. A spreadValue of
-            // 0 skips the loop.
-            float spreadAngleBetween = 360 / spreadValue;
+            // 360 / 7 gives about 51.4, so 7 bullets are spaced evenly round the ring. A
+            // spreadValue of 0 skips the loop.
+            float spreadAngleBetween = 360f / spreadValue;
 
             // Tints the prefab so that every bullet in the ring takes this enemy's colour.
             enemyBullet.GetComponent<spreadbulletscript>().inheritFromEnemy(gameObject);

@@ -54,7 +54,7 @@ public class beaconScript : MonoBehaviour
         // itself.
         if (explosionRadius == 200)
         {
-            AudioSource.PlayClipAtPoint(chargeSound, transform.position, PlayerPrefs.GetFloat("sfxvolume"));
+            AudioSource.PlayClipAtPoint(detonateSound, transform.position, PlayerPrefs.GetFloat("sfxvolume", 1f));
             heroPlayer script = GameObject.FindGameObjectWithTag("player").GetComponent<heroPlayer>();
             script.MMtxt.fontSize = 10;
             script.MMfadeout("DETONATOR");
@@ -92,14 +92,14 @@ public class beaconScript : MonoBehaviour
                 energyCount += heroPlayer.weaponLevel;
                 Destroy(other.gameObject);
                 helptext.text = "";
-                AudioSource.PlayClipAtPoint(chargeSound, transform.position, PlayerPrefs.GetFloat("sfxvolume") * 0.2f);
+                AudioSource.PlayClipAtPoint(chargeSound, transform.position, PlayerPrefs.GetFloat("sfxvolume", 1f) * 0.2f);
             }
             if (other.gameObject.CompareTag("missile"))
             {
                 energyCount += heroPlayer.weaponLevel * 4;
                 Destroy(other.gameObject);
                 helptext.text = "";
-                AudioSource.PlayClipAtPoint(chargeSound, transform.position, PlayerPrefs.GetFloat("sfxvolume"));
+                AudioSource.PlayClipAtPoint(chargeSound, transform.position, PlayerPrefs.GetFloat("sfxvolume", 1f));
             }
         }
 

@@ -65,7 +65,7 @@ public class healthDispenserScript : MonoBehaviour
             Destroy(other.gameObject);
             helptext.text = "";
 
-            AudioSource.PlayClipAtPoint(chargeSound, transform.position, PlayerPrefs.GetFloat("sfxvolume") * 0.2f);
+            AudioSource.PlayClipAtPoint(chargeSound, transform.position, PlayerPrefs.GetFloat("sfxvolume", 1f) * 0.2f);
 
 
         }
@@ -75,7 +75,7 @@ public class healthDispenserScript : MonoBehaviour
             Destroy(other.gameObject);
             helptext.text = "";
 
-            AudioSource.PlayClipAtPoint(chargeSound, transform.position, PlayerPrefs.GetFloat("sfxvolume"));
+            AudioSource.PlayClipAtPoint(chargeSound, transform.position, PlayerPrefs.GetFloat("sfxvolume", 1f));
         }
     }
 
@@ -98,7 +98,7 @@ public class healthDispenserScript : MonoBehaviour
             heroPlayer.playerHealth += .075f;
             healMeter -= 3;
 
-            AudioSource.PlayClipAtPoint(healSound, transform.position, PlayerPrefs.GetFloat("sfxvolume"));
+            AudioSource.PlayClipAtPoint(healSound, transform.position, PlayerPrefs.GetFloat("sfxvolume", 1f));
 
         }
 

@@ -19,6 +19,7 @@ public class shield_script : MonoBehaviour
             heroPlayer.shieldInScene = false;
             shield.SetFloat("_a", 0f);
             Destroy(gameObject);
+            return;
         }
 
         // During the last second, alpha fades as 1 - lifetime, rising from 0 to 1. Above 9

@@ -65,7 +65,7 @@ public class teleporterScript : MonoBehaviour
                 charge += heroPlayer.weaponLevel;
                 Destroy(other.gameObject);
                 helptext.text = "";
-                AudioSource.PlayClipAtPoint(chargeSound, transform.position, PlayerPrefs.GetFloat("sfxvolume") * 0.2f);
+                AudioSource.PlayClipAtPoint(chargeSound, transform.position, PlayerPrefs.GetFloat("sfxvolume", 1f) * 0.2f);
 
             }
             if (other.gameObject.CompareTag("missile"))
@@ -74,7 +74,7 @@ public class teleporterScript : MonoBehaviour
                 charge += heroPlayer.weaponLevel * 4;
                 Destroy(other.gameObject);
                 helptext.text = "";
-                AudioSource.PlayClipAtPoint(chargeSound, transform.position, PlayerPrefs.GetFloat("sfxvolume"));
+                AudioSource.PlayClipAtPoint(chargeSound, transform.position, PlayerPrefs.GetFloat("sfxvolume", 1f));
             }
         }
     }

@@ -103,14 +103,14 @@ public class TurretScript : MonoBehaviour
             // Update.
             charge += heroPlayer.weaponLevel;
             Destroy(other.gameObject);
-            AudioSource.PlayClipAtPoint(chargeSound, transform.position, PlayerPrefs.GetFloat("sfxvolume") * 0.2f);
+            AudioSource.PlayClipAtPoint(chargeSound, transform.position, PlayerPrefs.GetFloat("sfxvolume", 1f) * 0.2f);
         }
         if (other.gameObject.CompareTag("missile"))
         {
             helpText.text = "";
             charge += heroPlayer.weaponLevel * 4;
             Destroy(other.gameObject);
-            AudioSource.PlayClipAtPoint(chargeSound, transform.position, PlayerPrefs.GetFloat("sfxvolume"));
+            AudioSource.PlayClipAtPoint(chargeSound, transform.position, PlayerPrefs.GetFloat("sfxvolume", 1f));
         }
     }
 
