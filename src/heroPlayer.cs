@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Xml.Schema;
 using Random = UnityEngine.Random;
 using UnityEngine;
 using Cinemachine;
@@ -101,7 +100,7 @@ public class heroPlayer : MonoBehaviour
     public bool noOverheat;
     public bool octaShot;
     public static bool cheatsUsed;
-    private bool hasSLowedDown = false;
+    private bool hasSlowedDown = false;
     public static int weaponLevel = 1;
 
 
@@ -923,7 +922,7 @@ public class heroPlayer : MonoBehaviour
                 slowindicator.SetActive(true);
 
                 //if player hasn't used bullet time in this run :(
-                if (!hasSLowedDown && !isOverheating)
+                if (!hasSlowedDown && !isOverheating)
                 {
                     //adjust the music:
                     AS.pitch = 0.8f;
@@ -941,7 +940,7 @@ public class heroPlayer : MonoBehaviour
         }
         else if (!gameIsOver)
         {
-            if (hasSLowedDown)
+            if (hasSlowedDown)
             {
                 //revert music to normal
                 musicMixerGroup.audioMixer.SetFloat("lowpassCO", 22000f);
@@ -1102,13 +1101,13 @@ public class heroPlayer : MonoBehaviour
     private void startslowheat()
     {
         InvokeRepeating("slowHeat", 0, .01f);
-        hasSLowedDown = true;
+        hasSlowedDown = true;
     }
 
     private void stopslowheat()
     {
         CancelInvoke("slowHeat");
-        hasSLowedDown = false;
+        hasSlowedDown = false;
 
     }
 
@@ -2115,8 +2114,7 @@ public class heroPlayer : MonoBehaviour
             ogTeleporter.GetComponent<teleporterScript>().disableTeleporter();
 
             //set charge to 0 and disable teleporter
-            GameObject activated = GameObject.FindGameObjectWithTag("nottheteleporter");
-            activated.GetComponent<teleporterScript>().charge = 0;
+            ogTeleporter.GetComponent<teleporterScript>().charge = 0;
 
             //set player to random teleporter position
 
