@@ -197,14 +197,14 @@ public class CanvasScript : MonoBehaviour
     /// <summary>
     /// The input is in hundredths of a second: 12345 gives "02:03:45".
     /// </summary>
-    private string convertToTime(int score)
+    private string convertToTime(int time)
     {
-        int minutes = score / 6000;
-        int modScore = score % 6000;
-        int seconds = modScore / 100;
-        int tens = modScore % 100;
+        int minutes = time / 6000;
+        int secondsLeft = time % 6000;
+        int seconds = secondsLeft / 100;
+        int centiseconds = secondsLeft % 100;
 
-        return minutes.ToString("D2") + ":" + seconds.ToString("D2") + ":" + tens.ToString("D2");
+        return minutes.ToString("D2") + ":" + seconds.ToString("D2") + ":" + centiseconds.ToString("D2");
     }
 
 

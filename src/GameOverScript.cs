@@ -21,15 +21,15 @@ public class GameOverScript : MonoBehaviour
     /// </summary>
     string convertToTime(int d){
         int minutes = d / 6000;
-        int secs = d % 6000;
-        int milisecs = secs / 100;
-        int onehun = secs % 100;
+        int secondsLeft = d % 6000;
+        int seconds = secondsLeft / 100;
+        int centiseconds = secondsLeft % 100;
         StringBuilder s = new StringBuilder();
         s.Append(minutes.ToString("D2"));
         s.Append(":");
-        s.Append(milisecs.ToString("D2"));
+        s.Append(seconds.ToString("D2"));
         s.Append(":");
-        s.Append(onehun.ToString("D2"));
+        s.Append(centiseconds.ToString("D2"));
 
         return s.ToString();
     }

@@ -180,10 +180,10 @@ public class MenuManager : MonoBehaviour
         // The stored value is in hundredths of a second, so 6000 units make a minute. For example,
         // 12345 gives 2 minutes with 345 left over, which is 3 seconds and 45 hundredths, shown as
         // "02:03:45".
-        int min = d / (60 * 100);
-        int sec = d % (60 * 100);
-        int illisec = sec / 100;
-        int milli = sec % 100;
-        return min.ToString("D2") + ":" + illisec.ToString("D2") + ":" + milli.ToString("D2");
+        int minutes = d / (60 * 100);
+        int secondsLeft = d % (60 * 100);
+        int seconds = secondsLeft / 100;
+        int centiseconds = secondsLeft % 100;
+        return minutes.ToString("D2") + ":" + seconds.ToString("D2") + ":" + centiseconds.ToString("D2");
     }
 }
