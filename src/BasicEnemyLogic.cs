@@ -125,9 +125,9 @@ public class BasicEnemyLogic : MonoBehaviour
 
         // This modifies the prefab asset itself before cloning, so each new explosion copies data
         // from the latest dead enemy.
-        GameObject abc = deathExplosion;
-        abc.GetComponent<EnemyExplosion>().inheritFromEnemy(gameObject);
-        Instantiate(abc, transform.position, (transform.rotation));
+        GameObject explosionPrefab = deathExplosion;
+        explosionPrefab.GetComponent<EnemyExplosion>().inheritFromEnemy(gameObject);
+        Instantiate(explosionPrefab, transform.position, (transform.rotation));
 
 
         lightFlashScript flashin = deathFlash.GetComponent<lightFlashScript>();

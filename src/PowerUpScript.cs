@@ -50,7 +50,7 @@ public class PowerUpScript : MonoBehaviour
             if (!isBlinking)
             {
                 isBlinking = true;
-                invoke();
+                startBlinking();
                 
             }
         }
@@ -79,12 +79,12 @@ public class PowerUpScript : MonoBehaviour
 
     }
 
-    void invoke()
+    void startBlinking()
     {
-        InvokeRepeating("b", 0f, .05f);
+        InvokeRepeating("blink", 0f, .05f);
     }
 
-    void b()
+    void blink()
     {
         
             if (blinkState)

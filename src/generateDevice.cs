@@ -22,10 +22,10 @@ public class generateDevice : MonoBehaviour
         // picked.
         int r = Random.Range(0,devices.Length);
         if(r == 7){
-            float sr = Random.Range(2f,5f);
+            float scale = Random.Range(2f,5f);
             // Scale is set on the array entry before instantiating, so the clone starts at a
             // random size from 2 to 5.
-            devices[r].transform.localScale = new Vector3(sr,sr,sr);
+            devices[r].transform.localScale = new Vector3(scale,scale,scale);
         }
             try{
             Instantiate(devices[r],transform.position,transform.rotation,transform);
