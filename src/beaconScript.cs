@@ -79,7 +79,7 @@ public class beaconScript : MonoBehaviour
             }
         }
 
-        energyBar.fillAmount = (float)energyCount / (float)totalEnergy;
+        energyBar.fillAmount = (float)energyCount / totalEnergy;
 
     }
     void OnCollisionEnter2D(Collision2D other)

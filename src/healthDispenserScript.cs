@@ -21,8 +21,7 @@ public class healthDispenserScript : MonoBehaviour
         }
         player = GameObject.FindGameObjectWithTag("player").transform;
         // Starts with a random charge from 0 to 49.
-        int randomHeal = Random.Range(0, 50);
-        healMeter = randomHeal;
+        healMeter = Random.Range(0, 50);
 
     }
 

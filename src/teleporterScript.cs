@@ -33,7 +33,7 @@ public class teleporterScript : MonoBehaviour
     // Update is called once per frame
     private void Update()
     {
-        chargeMeter.fillAmount = ((float)charge / (float)chargeMaxValue);
+        chargeMeter.fillAmount = ((float)charge / chargeMaxValue);
     }
 
     private void OnTriggerEnter2D(Collider2D other)

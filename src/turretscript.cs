@@ -34,19 +34,18 @@ public class TurretScript : MonoBehaviour
             helpText.text = "";
         }
         // The int overload gives a whole starting charge of 0–49.
-        float randomCharge = Random.Range(0, 50);
-        charge = randomCharge;
+        charge = Random.Range(0, 50);
     }
 
     private void Update()
     {
-        Collider2D[] mindis = Physics2D.OverlapCircleAll(transform.position, radius, target);
+        Collider2D[] targetsInRange = Physics2D.OverlapCircleAll(transform.position, radius, target);
 
-        if (mindis.Length != 0)
+        if (targetsInRange.Length != 0)
         {
             // Linear scan for the closest collider. Ties keep the first one found.
             float min = Mathf.Infinity;
-            foreach (Collider2D t in mindis)
+            foreach (Collider2D t in targetsInRange)
             {
                 float distance = Vector3.Distance(t.transform.position, transform.position);
                 if (distance < min)
